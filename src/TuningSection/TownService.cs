@@ -1,0 +1,59 @@
+using AutoMapper;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.Options;
+using Model;
+using Model.TuningSection;
+using MongoDB.Driver;
+using MangerModel.TuningSection;
+using Core.Model;
+using Mongo;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+
+namespace MangerService.TuningSection
+{
+    public class TownService : BaseBusinessService<Town, TownViewModel>, ITownService
+    {
+        public TownService(SqlContext db, IMapper mapper, IMongoDatabaseSettings mongoDBSettings, IMongoClient mongoClient) : base(db, mapper, mongoDBSettings, mongoClient)
+        {
+        }
+
+        public async Task<List<TownViewModel>> GetAllByStateId(int stateId)
+        {
+            var query = db.Towns.Where(s => s.StateId == stateId);
+            var query2 = await query.ToListAsync();
+            return Mapper.Map<List<TownViewModel>>(query2);
+        }
+
+        public override Task<List<TownViewModel>> GetAll()
+        {
+            throw new Exception("you're not allowed to call this function");
+        }
+
+        public async Task<bool> InsertList(List<TownViewModel> list, string mangerId)
+        {
+            try
+            {
+                var items = new List<Town>();
+                foreach (var li in list)
+                {
+                    var model = Mapper.Map<Town>(li);
+                    model.CreatedDate = DateTime.UtcNow;
+                    model.CreatedId = mangerId;
+                    items.Add(model);
+                }
+
+                await db.Towns.AddRangeAsync(items);
+                await db.SaveChangesAsync();
+                return true;
+            }
+            catch (Exception ex)
+            {
+                await LogError(ex, "Town/InsertList", mangerId, list);
+                return false;
+            }
+        }
+    }
+}

@@ -1,0 +1,59 @@
+using AutoMapper;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.Options;
+using Model;
+using Model.TuningSection;
+using MongoDB.Driver;
+using MangerModel.TuningSection;
+using Core.Model;
+using Mongo;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+
+namespace MangerService.TuningSection
+{
+    public class TownshipService : BaseBusinessService<Township, TownshipViewModel>, ITownshipService
+    {
+        public TownshipService(SqlContext db, IMapper mapper, IMongoDatabaseSettings mongoDBSettings, IMongoClient mongoClient) : base(db, mapper, mongoDBSettings, mongoClient)
+        {
+        }
+
+        public async Task<List<TownshipViewModel>> GetAllByTownId(int townId)
+        {
+            var query = db.Townships.Where(s => s.TownId == townId);
+            var query2 = await query.ToListAsync();
+            return Mapper.Map<List<TownshipViewModel>>(query2);
+        }
+
+        public override Task<List<TownshipViewModel>> GetAll()
+        {
+            throw new Exception("you're not allowed to call this function");
+        }
+
+        public async Task<bool> InsertList(List<TownshipViewModel> list, string mangerId)
+        {
+            try
+            {
+                var items = new List<Township>();
+                foreach (var li in list)
+                {
+                    var model = Mapper.Map<Township>(li);
+                    model.CreatedDate = DateTime.UtcNow;
+                    model.CreatedId = mangerId;
+                    items.Add(model);
+                }
+
+                await db.Townships.AddRangeAsync(items);
+                await db.SaveChangesAsync();
+                return true;
+            }
+            catch (Exception ex)
+            {
+                await LogError(ex, "TownShip/InsertList", mangerId, list);
+                return false;
+            }
+        }
+    }
+}
