@@ -1,13 +1,9 @@
 using AutoMapper;
-using MangerModel.AgentSection;
 using MangerModel.ClientSection;
-using MangerModel.MainSection;
-using MangerModel.SaleSection;
 using Microsoft.EntityFrameworkCore;
 using MongoDB.Driver;
 using Model;
 using Model.ClientSection;
-using Model.MainSection;
 using System;
 using System.Linq;
 using System.Threading.Tasks;

@@ -1,6 +1,5 @@
 using AutoMapper;
 using Core.Model;
-using MangerContracts.ClientSection;
 using MangerModel.ClientSection;
 using Microsoft.EntityFrameworkCore;
 using Model;
@@ -12,8 +11,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Microsoft.Extensions.Configuration;
-using MangerContracts.ManagerSection;
-using MangerModel.ManagerSection;
 using Mongo;
 
 namespace MangerService.ClientSection

@@ -1,9 +1,7 @@
 using AutoMapper;
 using Core.Helper;
 using Core.Model;
-using MangerContracts.ClientSection;
 using MangerModel.ClientSection;
-using MangerService.ManagerSection;
 using Microsoft.EntityFrameworkCore;
 using Model;
 using Model.ClientSection;
@@ -13,8 +11,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Mongo;
-using static Core.Helper.EnumHelper;
-using MangerService.NotificationSection;
 using Microsoft.Extensions.Configuration;
 using System.Security.Claims;
 using Microsoft.IdentityModel.Tokens;

@@ -1,5 +1,4 @@
 using AutoMapper;
-using Core.Services.TableService;
 using MangerModel.ClientUserSection;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.IdentityModel.Tokens;

@@ -1,0 +1,9 @@
+using MangerModel.ClientSection;
+using Model.ClientSection;
+
+namespace MangerService.ClientSection
+{
+    public interface IClientTableService : IBaseBusinessClientService<ClientTable, ClientTableViewModel>
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace MangerService
+{
+    /// <summary>
+    /// Marks a service built on BaseService.
+    /// </summary>
+    public interface IBaseService
+    {
+    }
+}

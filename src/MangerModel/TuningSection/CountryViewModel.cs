@@ -1,0 +1,7 @@
+namespace MangerModel.TuningSection
+{
+    public class CountryViewModel
+    {
+        public int CountryId { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace MangerModel.TuningSection
+{
+    public class HeardAboutUsViewModel
+    {
+        public int HeardAboutUsId { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace MangerModel.TuningSection
+{
+    public class TownViewModel
+    {
+        public int TownId { get; set; }
+        public int StateId { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Model.ClientUserSection
+{
+    public class ClientUserRefreshToken
+    {
+        public string Id { get; set; } = null!;
+    }
+}

@@ -1,0 +1,14 @@
+using Core.Interface;
+
+namespace Model.TuningSection
+{
+    public class Town : IUserOperationInterface
+    {
+        public int TownId { get; set; }
+        public int StateId { get; set; }
+        public string CreatedId { get; set; } = null!;
+        public DateTime CreatedDate { get; set; }
+        public string? ModifiedId { get; set; }
+        public DateTime? ModifiedDate { get; set; }
+    }
+}

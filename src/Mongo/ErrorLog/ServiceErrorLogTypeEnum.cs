@@ -1,0 +1,7 @@
+namespace Mongo.ErrorLog
+{
+    public enum ServiceErrorLogTypeEnum
+    {
+        MangerService = 1
+    }
+}

@@ -1,0 +1,7 @@
+namespace Mongo
+{
+    public interface IMongoDatabaseSettings
+    {
+        string DatabaseName { get; set; }
+    }
+}
