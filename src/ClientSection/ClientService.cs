@@ -114,10 +114,10 @@ namespace MangerService.ClientSection
             // The bounds have their time parts reset before filtering. Any bound that is null
             // switches its own condition off in the query below.
             model.ContractDateFrom = DateTimeHelper.ChangeTime(model.ContractDateFrom, 0, 0, 0,0);
-            model.ContractDateTo = DateTimeHelper.ChangeTime(model.ContractDateTo, 11, 59, 59, 0);
+            model.ContractDateTo = DateTimeHelper.ChangeTime(model.ContractDateTo, 23, 59, 59, 0);
 
             model.RenewDateFrom = DateTimeHelper.ChangeTime(model.RenewDateFrom, 0, 0, 0, 0);
-            model.RenewDateTo = DateTimeHelper.ChangeTime(model.RenewDateTo, 11, 59, 59, 0);
+            model.RenewDateTo = DateTimeHelper.ChangeTime(model.RenewDateTo, 23, 59, 59, 0);
 
             // Empty name or email filters and a null IsActive match every client. Results are
             // ordered by RenewDate with the newest first, so Skip/Take pages follow that order.

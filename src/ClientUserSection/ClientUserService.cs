@@ -556,7 +556,6 @@ namespace MangerService.ClientUserSection
                     .Where(s => s.ClientUserId == clientUser.Id && !model.ClientUserStocksList.Contains(s.ClientStockId))
                     .ToListAsync();
 
-                db.ClientUserClientStocks.RemoveRange(stocksToDelete);
                 if (stocksToDelete != null)
                 {
                     foreach (var item in stocksToDelete)
@@ -608,7 +607,6 @@ namespace MangerService.ClientUserSection
                     .Where(s => s.ClientUserId == clientUser.Id && !model.ClientUserLockersList.Contains(s.ClientLockerId))
                     .ToListAsync();
 
-                db.ClientUserClientLockers.RemoveRange(lockersToDelete);
                 if (lockersToDelete != null)
                 {
                     foreach (var item in lockersToDelete)

@@ -16,6 +16,7 @@ namespace MangerService.Tests
     /// </summary>
     public sealed class TestEnvironment : IDisposable
     {
+        public const string Secret = "a test secret of at least thirty-two bytes";
         public static readonly MongoStubServer MongoServer = new();
         private static readonly MongoClient MongoClient = new(MongoServer.ConnectionString);
         public static readonly IMapper Mapper = new MapperConfiguration(c => c.AddProfile<MappingProfile>()).CreateMapper();
@@ -40,7 +41,7 @@ namespace MangerService.Tests
 
         public AuthenticateService Authenticate() => new(Service<MangerService.MangerSection.MangerService>(), Options.Create(new TokenManagement
         {
-            Secret = "a test secret of at least thirty-two bytes",
+            Secret = Secret,
             Issuer = "issuer",
             Audience = "audience",
             AccessExpiration = 1,
