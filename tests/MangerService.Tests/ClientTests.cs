@@ -9,7 +9,7 @@ namespace MangerService.Tests
 {
     public class ClientTests
     {
-        private static async Task<List<int>> AddModules(TestEnvironment env, int count)
+        internal static async Task<List<int>> AddModules(TestEnvironment env, int count)
         {
             var ids = new List<int>();
             for (var i = 0; i < count; i++)
@@ -94,6 +94,9 @@ namespace MangerService.Tests
             Assert.Equal(kept, stored[0].ClientModuleId);
             var listing = JArray.FromObject(await service.GetClientModule(1));
             Assert.Equal(new[] { false, true, true }, listing.OrderBy(r => (int)r["ModuleId"]!).Select(r => (bool)r["Row_selected"]!));
+
+            Assert.Equal(-1, await service.Save(new ClientModuleViewModel { ClientId = 1, Modules = { m[0], 999 } }, "m"));
+            Assert.Equal(new[] { m[1], m[2] }, env.NewContext().ClientModules.Where(c => c.ClientId == 1).Select(c => c.ModuleId).Order());
         }
 
         [Fact]

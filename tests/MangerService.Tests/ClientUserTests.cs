@@ -1,10 +1,8 @@
 using Core.Helper;
 using MangerModel.ClientSection;
 using MangerModel.ClientUserSection;
-using MangerModel.TuningSection;
 using MangerService.ClientSection;
 using MangerService.ClientUserSection;
-using MangerService.TuningSection;
 using Newtonsoft.Json.Linq;
 
 namespace MangerService.Tests
@@ -91,12 +89,7 @@ namespace MangerService.Tests
         public async Task J16_SaveMakesUserModulesEqualTheList_ListingMarksThem()
         {
             using var env = new TestEnvironment();
-            var modules = new List<int>();
-            for (var i = 0; i < 3; i++)
-            {
-                modules.Add((await env.Service<ModuleService>().Insert(new ModuleViewModel { NameEn = "module" + i }, "m"))!.ModuleId);
-            }
-            await env.Service<ClientModuleService>().Save(new ClientModuleViewModel { ClientId = 1, Modules = modules }, "m");
+            await env.Service<ClientModuleService>().Save(new ClientModuleViewModel { ClientId = 1, Modules = await ClientTests.AddModules(env, 3) }, "m");
             var clientModules = env.NewContext().ClientModules.OrderBy(c => c.ModuleId).Select(c => c.ClientModuleId).ToList();
             var service = env.Service<ClientUserModuleService>();
 

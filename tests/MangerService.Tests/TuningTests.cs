@@ -73,8 +73,8 @@ namespace MangerService.Tests
             Assert.True(await service.Operation(new PartTypePermissionTypePageModel { PartTypeId = PartTypeEnum.ClientBranch, PermissionTypeList = { 5 } }, "m"));
             Assert.True(await service.Operation(new PartTypePermissionTypePageModel { PartTypeId = PartTypeEnum.ClientBank, PermissionTypeList = { 2, 3 } }, "m"));
 
-            var page = await service.GetPartTypeWithPermissions("m");
-            Assert.Equal(Enum.GetValues<PartTypeEnum>(), page!.Select(p => p.PartTypeId));
+            var page = (await service.GetPartTypeWithPermissions("m"))!;
+            Assert.Equal(Enum.GetValues<PartTypeEnum>(), page.Select(p => p.PartTypeId));
             Assert.Equal(new[] { 2, 3 }, page.Single(p => p.PartTypeId == PartTypeEnum.ClientBank).PermissionTypeList.Order());
             Assert.Equal(new[] { 5 }, page.Single(p => p.PartTypeId == PartTypeEnum.ClientBranch).PermissionTypeList);
             Assert.Empty(page.Single(p => p.PartTypeId == PartTypeEnum.ClientTable).PermissionTypeList);
