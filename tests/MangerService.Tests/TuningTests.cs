@@ -22,6 +22,12 @@ namespace MangerService.Tests
             Assert.True(await countries.Delete(first.CountryId, "m1"));
             Assert.False(await countries.Delete(first.CountryId, "m1"));
             Assert.Null(await countries.GetById(first.CountryId, "m1"));
+
+            var sources = env.Service<HeardAboutUsService>();
+            var older = await sources.Insert(new HeardAboutUsViewModel(), "m1");
+            var newer = await sources.Insert(new HeardAboutUsViewModel(), "m1");
+            Assert.Equal(new[] { newer!.HeardAboutUsId, older!.HeardAboutUsId }, (await sources.GetAll()).Select(s => s.HeardAboutUsId));
+            Assert.True(await sources.Delete(older.HeardAboutUsId, "m1"));
         }
 
         [Fact]
