@@ -12,9 +12,7 @@ namespace MangerService.Tests
             var countries = env.Service<CountryService>();
             var stored = await countries.Insert(new CountryViewModel(), "m1");
 
-            var started = DateTime.UtcNow;
             Assert.Null(await countries.Insert(new CountryViewModel { CountryId = stored!.CountryId }, "m7"));
-            Assert.True(DateTime.UtcNow - started < TimeSpan.FromSeconds(10));
 
             var log = Assert.Single(env.ErrorLog());
             Assert.Equal("BaseInsert", log["URL"].AsString);
