@@ -9,6 +9,7 @@ using Microsoft.EntityFrameworkCore.Storage;
 using Microsoft.EntityFrameworkCore;
 using System.Linq.Dynamic.Core;
 using Core.Model;
+using Newtonsoft.Json.Linq;
 
 namespace MangerService.ClientUserSection
 {
@@ -164,7 +165,10 @@ namespace MangerService.ClientUserSection
                     await transaction.RollbackAsync();
                     // The log key is the class name plus the method name, for example
                     // "ClientUserService/Insert", so entries can be traced to the operation.
-                    await LogError(info, GetType().Name + "/" + "Insert", managerId, model);
+                    // The model is logged without its password.
+                    var loggedModel = model == null ? null : JObject.FromObject(model);
+                    loggedModel?.Remove(nameof(model.Password));
+                    await LogError(info, GetType().Name + "/" + "Insert", managerId, loggedModel);
                     return null;
                 }
             }
@@ -252,8 +256,8 @@ namespace MangerService.ClientUserSection
                     // UserName and both normalized fields are derived from Email here. Any
                     // UserName sent in the model is not used.
                     clientUser.UserName = model.Email.ToLower();
-                    clientUser.NormalizedEmail = model.Email.ToLower();
-                    clientUser.NormalizedUserName = model.Email.ToLower();
+                    clientUser.NormalizedEmail = model.Email.ToUpper();
+                    clientUser.NormalizedUserName = model.Email.ToUpper();
 
                     // پردازش ارتباطات کاربر با شعب
                     await ProcessUserBranches(model, clientUser);
@@ -273,7 +277,10 @@ namespace MangerService.ClientUserSection
                 {
                     // در صورت خطا، تراکنش را rollback می‌کنیم
                     await transaction.RollbackAsync();
-                    await LogError(info, GetType().Name + "/" + "Edit", managerId, model);
+                    // The model is logged without its password.
+                    var loggedModel = model == null ? null : JObject.FromObject(model);
+                    loggedModel?.Remove(nameof(model.Password));
+                    await LogError(info, GetType().Name + "/" + "Edit", managerId, loggedModel);
                     return null;
                 }
             }
@@ -406,7 +413,9 @@ namespace MangerService.ClientUserSection
             }
             catch (Exception info)
             {
-                await LogError(info, GetType().Name + "/" + "UpdatePassword", managerId, model);
+                // As in ChangePassword, only the user id is logged, so the password does not reach
+                // the log.
+                await LogError(info, GetType().Name + "/" + "UpdatePassword", managerId, model.UserId);
                 return false;
             }
         }

@@ -14,8 +14,8 @@ namespace MangerService.TuningSection
         }
 
         /// <summary>
-        /// Edits a module but refuses a parent that lies under the module itself, which would close
-        /// a cycle in the tree.
+        /// Edits a module but refuses a parent that is the module itself or lies under it, which
+        /// would close a cycle in the tree.
         /// </summary>
         public override async Task<MangerModel.TuningSection.ModuleViewModel?> Edit(MangerModel.TuningSection.ModuleViewModel model, string clinicUserId)
         {
@@ -29,7 +29,7 @@ namespace MangerService.TuningSection
                     var allChildren = await GetAllChildren(DbData.ModuleId);
                     // Any failure, including this one, is logged and null is returned, so callers
                     // cannot tell a cycle from a missing row.
-                    if (allChildren.Contains(model.ParentId!.Value))
+                    if (model.ParentId == DbData.ModuleId || allChildren.Contains(model.ParentId!.Value))
                     {
                         throw new Exception("A father cannot be one of the children.");
                     }

@@ -60,10 +60,9 @@ namespace MangerService.TuningSection
                 // Deletion is limited to this part type, so other part types keep their rows.
                 var alldataForDelete = await db.PartTypePermissionTypes.Where(s => s.PartTypeId == model.PartTypeId && !model.PermissionTypeList.Contains(s.PermissionTypeId)).ToListAsync();
                 db.PartTypePermissionTypes.RemoveRange(alldataForDelete);
-                foreach (var item in model.PermissionTypeList)
+                // Distinct, because the lookup below sees only the database, not pending additions.
+                foreach (var item in model.PermissionTypeList.Distinct())
                 {
-                    // Looks in the database, not in pending additions, so a permission id repeated
-                    // in the list gets added twice.
                     if (await db.PartTypePermissionTypes.FirstOrDefaultAsync(s => s.PartTypeId == model.PartTypeId && s.PermissionTypeId == item) == null)
                     {
                         db.PartTypePermissionTypes.Add(new PartTypePermissionType

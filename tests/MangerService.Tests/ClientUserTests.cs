@@ -3,6 +3,7 @@ using MangerModel.ClientSection;
 using MangerModel.ClientUserSection;
 using MangerService.ClientSection;
 using MangerService.ClientUserSection;
+using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json.Linq;
 
 namespace MangerService.Tests
@@ -42,6 +43,8 @@ namespace MangerService.Tests
             (model.ClientUserBranchesList, model.ClientUserStocksList, model.ClientUserLockersList) = ([b2], [s2], [l2]);
             Assert.NotNull(await users.Edit(model, "m"));
             Assert.Equal($"{b2} | {b1} | {s2} | {s1} | {l2} | {l1}", Links(await users.GetById(model.Id, "m")));
+            var edited = env.NewContext().ClientUsers.Single(u => u.Id == model.Id);
+            Assert.Equal(("UMA@C.TEST", "UMA@C.TEST"), (edited.NormalizedEmail, edited.NormalizedUserName));
 
             (model.ClientUserBranchesList, model.ClientUserStocksList, model.ClientUserLockersList) = ([b1, b2], [s1, s2], [l1, l2]);
             Assert.NotNull(await users.Edit(model, "m"));
@@ -83,6 +86,15 @@ namespace MangerService.Tests
             Assert.False(await users.UpdatePassword(new UpdatePasswordViewModel { UserId = "nobody", Password = "x" }, "m"));
             Assert.False(await users.ChangePassword(new ChangeClientUserLoginCreditional { ClientUserId = "nobody", NewPassword = "x" }, "m"));
             Assert.True(Verifies("new2"));
+
+            // A failing insert, edit or password update logs the model without its password.
+            Assert.Null(await users.Insert(new ClientUserViewModel { ClientId = 1, UserName = "kim", Password = "secret1" }, "m"));
+            Assert.Null(await users.Edit(new ClientUserViewModel { Id = id, ClientId = 1, UserName = "pat", Password = "secret2" }, "m"));
+            env.Db.Database.ExecuteSqlRaw("DROP TABLE ClientUserRefreshTokens");
+            Assert.False(await users.UpdatePassword(new UpdatePasswordViewModel { UserId = id, Password = "secret3" }, "m"));
+            Assert.Equal(3, env.ErrorLog().Count);
+            Assert.All(env.ErrorLog(), log => Assert.DoesNotContain("secret", log["Model"].AsString));
+            Assert.Contains("kim", env.ErrorLog()[0]["Model"].AsString);
         }
 
         [Fact]

@@ -63,6 +63,9 @@ namespace MangerService.Tests
             a.ParentId = c!.ModuleId;
             Assert.Null(await modules.Edit(a, "m"));
             Assert.Null(env.NewContext().Modules.Single(m => m.ModuleId == a.ModuleId).ParentId);
+            a.ParentId = a.ModuleId;
+            Assert.Null(await modules.Edit(a, "m"));
+            Assert.Null(env.NewContext().Modules.Single(m => m.ModuleId == a.ModuleId).ParentId);
 
             c.ParentId = a.ModuleId;
             c.NameEn = "C2";
