@@ -165,10 +165,7 @@ namespace MangerService.ClientUserSection
                     await transaction.RollbackAsync();
                     // The log key is the class name plus the method name, for example
                     // "ClientUserService/Insert", so entries can be traced to the operation.
-                    // The model is logged without its password.
-                    var loggedModel = model == null ? null : JObject.FromObject(model);
-                    loggedModel?.Remove(nameof(model.Password));
-                    await LogError(info, GetType().Name + "/" + "Insert", managerId, loggedModel);
+                    await LogError(info, GetType().Name + "/" + "Insert", managerId, WithoutPassword(model));
                     return null;
                 }
             }
@@ -277,10 +274,7 @@ namespace MangerService.ClientUserSection
                 {
                     // در صورت خطا، تراکنش را rollback می‌کنیم
                     await transaction.RollbackAsync();
-                    // The model is logged without its password.
-                    var loggedModel = model == null ? null : JObject.FromObject(model);
-                    loggedModel?.Remove(nameof(model.Password));
-                    await LogError(info, GetType().Name + "/" + "Edit", managerId, loggedModel);
+                    await LogError(info, GetType().Name + "/" + "Edit", managerId, WithoutPassword(model));
                     return null;
                 }
             }
@@ -548,6 +542,16 @@ namespace MangerService.ClientUserSection
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// The model as the error log stores it: a copy without its password.
+        /// </summary>
+        private static JObject? WithoutPassword(ClientUserViewModel? model)
+        {
+            var loggedModel = model == null ? null : JObject.FromObject(model);
+            loggedModel?.Remove(nameof(model.Password));
+            return loggedModel;
         }
 
         /// <summary>

@@ -92,9 +92,10 @@ namespace MangerService.Tests
             Assert.Null(await users.Edit(new ClientUserViewModel { Id = id, ClientId = 1, UserName = "pat", Password = "secret2" }, "m"));
             env.Db.Database.ExecuteSqlRaw("DROP TABLE ClientUserRefreshTokens");
             Assert.False(await users.UpdatePassword(new UpdatePasswordViewModel { UserId = id, Password = "secret3" }, "m"));
-            Assert.Equal(3, env.ErrorLog().Count);
-            Assert.All(env.ErrorLog(), log => Assert.DoesNotContain("secret", log["Model"].AsString));
-            Assert.Contains("kim", env.ErrorLog()[0]["Model"].AsString);
+            var logs = env.ErrorLog();
+            Assert.Equal(3, logs.Count);
+            Assert.All(logs, log => Assert.DoesNotContain("secret", log["Model"].AsString));
+            Assert.Contains("kim", logs[0]["Model"].AsString);
         }
 
         [Fact]
