@@ -50,14 +50,14 @@ namespace MangerService.ClientSection
         {
             // No IsDeleted filter, so deactivating an already deactivated record succeeds again
             // and refreshes DeletedDate.
-            T1? modal = await dbSet.FirstOrDefaultAsync(BuildPKCondition(id));
-            if (modal is null)
+            T1? record = await dbSet.FirstOrDefaultAsync(BuildPKCondition(id));
+            if (record is null)
             {
                 return false;
             }
 
-            modal.IsDeleted = true;
-            modal.DeletedDate = DateTime.UtcNow;
+            record.IsDeleted = true;
+            record.DeletedDate = DateTime.UtcNow;
             // A failed save is logged with the id and reported as false instead of being thrown to
             // the caller.
             try

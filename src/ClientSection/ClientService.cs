@@ -121,7 +121,7 @@ namespace MangerService.ClientSection
 
             // Empty name or email filters and a null IsActive match every client. Results are
             // ordered by RenewDate with the newest first, so Skip/Take pages follow that order.
-            var qurey = db.Clients.Where(s =>
+            var query = db.Clients.Where(s =>
                 (string.IsNullOrEmpty(model.Name) || s.Name.Contains(model.Name)) &&
                 (string.IsNullOrEmpty(model.Email) || s.Email.Contains(model.Email)) &&
                 (model.IsActive == null || s.IsActive == model.IsActive) &&
@@ -135,8 +135,8 @@ namespace MangerService.ClientSection
             // runs two separate queries.
             return new SearchResponseViewModel()
             {
-                Total = await qurey.CountAsync(),
-                Data = Mapper.Map<List<ClientViewModel>>(await qurey.Skip(model.Skip).Take(model.Take).AsNoTracking().ToListAsync())
+                Total = await query.CountAsync(),
+                Data = Mapper.Map<List<ClientViewModel>>(await query.Skip(model.Skip).Take(model.Take).AsNoTracking().ToListAsync())
             };
         }
 

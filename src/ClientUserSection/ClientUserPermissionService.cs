@@ -64,12 +64,12 @@ namespace MangerService.ClientUserSection
                 {
                     foreach (var id in model.ClientUserPermissions_Deleted)
                     {
-                        var u = await db.ClientUserPermissions.FirstOrDefaultAsync(s => s.ClientUserPermissionId == id);
+                        var record = await db.ClientUserPermissions.FirstOrDefaultAsync(s => s.ClientUserPermissionId == id);
 
                         // Ids with no stored row are ignored rather than treated as an error.
-                        if (u != null)
+                        if (record != null)
                         {
-                            db.ClientUserPermissions.Remove(u);
+                            db.ClientUserPermissions.Remove(record);
                         }
                     }
                 }

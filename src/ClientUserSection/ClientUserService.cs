@@ -159,13 +159,13 @@ namespace MangerService.ClientUserSection
                     // RegisterDate are not reflected in the result.
                     return model;
                 }
-                catch (Exception info)
+                catch (Exception ex)
                 {
                     // در صورت خطا، تراکنش را rollback می‌کنیم و خطا را ثبت می‌کنیم
                     await transaction.RollbackAsync();
                     // The log key is the class name plus the method name, for example
                     // "ClientUserService/Insert", so entries can be traced to the operation.
-                    await LogError(info, GetType().Name + "/" + "Insert", managerId, WithoutPassword(model));
+                    await LogError(ex, GetType().Name + "/" + "Insert", managerId, WithoutPassword(model));
                     return null;
                 }
             }
@@ -270,11 +270,11 @@ namespace MangerService.ClientUserSection
                     await transaction.CommitAsync();
                     return model;
                 }
-                catch (Exception info)
+                catch (Exception ex)
                 {
                     // در صورت خطا، تراکنش را rollback می‌کنیم
                     await transaction.RollbackAsync();
-                    await LogError(info, GetType().Name + "/" + "Edit", managerId, WithoutPassword(model));
+                    await LogError(ex, GetType().Name + "/" + "Edit", managerId, WithoutPassword(model));
                     return null;
                 }
             }
@@ -346,7 +346,7 @@ namespace MangerService.ClientUserSection
         public async Task<SearchResponseViewModel> Search(ClientUserSearchModel model)
         {
             // ایجاد کوئری جستجو با فیلترهای مختلف
-            var qurey = db.ClientUsers.Where(s =>
+            var query = db.ClientUsers.Where(s =>
                 (string.IsNullOrEmpty(model.Name) || s.Name.Contains(model.Name)) &&
                 (string.IsNullOrEmpty(model.Email) || (s.Email != null && s.Email.Contains(model.Email))) &&
                 (model.IsDeleted == null || s.IsDeleted == Convert.ToBoolean(model.IsDeleted)) &&
@@ -360,11 +360,11 @@ namespace MangerService.ClientUserSection
             var response = new SearchResponseViewModel();
             // Total is counted on the filtered query before paging, so it reflects every match,
             // not just the page returned.
-            response.Total = await qurey.CountAsync();
+            response.Total = await query.CountAsync();
 
             // دریافت داده‌ها با صفحه‌بندی
             response.Data = Mapper.Map<List<ClientUserViewModel>>(
-                await qurey.Skip(model.Skip).Take(model.Take).AsNoTracking().ToListAsync());
+                await query.Skip(model.Skip).Take(model.Take).AsNoTracking().ToListAsync());
 
             return response;
         }
@@ -405,11 +405,11 @@ namespace MangerService.ClientUserSection
                 // When no tokens match, SaveChanges still stores the new hash.
                 return true;
             }
-            catch (Exception info)
+            catch (Exception ex)
             {
                 // As in ChangePassword, only the user id is logged, so the password does not reach
                 // the log.
-                await LogError(info, GetType().Name + "/" + "UpdatePassword", managerId, model.UserId);
+                await LogError(ex, GetType().Name + "/" + "UpdatePassword", managerId, model.UserId);
                 return false;
             }
         }
@@ -441,9 +441,9 @@ namespace MangerService.ClientUserSection
                 await db.SaveChangesAsync();
                 return true;
             }
-            catch (Exception info)
+            catch (Exception ex)
             {
-                await LogError(info, GetType().Name + "/" + "DeactiveClientUser", managerId, id);
+                await LogError(ex, GetType().Name + "/" + "DeactiveClientUser", managerId, id);
                 return false;
             }
         }
@@ -473,11 +473,11 @@ namespace MangerService.ClientUserSection
                 await db.SaveChangesAsync();
                 return true;
             }
-            catch (Exception info)
+            catch (Exception ex)
             {
                 // Only the user id is logged, not the model, so the password does not reach the
                 // log.
-                await LogError(info, GetType().Name + "/" + "ChangePassword", managerId, model.ClientUserId);
+                await LogError(ex, GetType().Name + "/" + "ChangePassword", managerId, model.ClientUserId);
                 return false;
             }
         }

@@ -131,20 +131,20 @@ namespace MangerService.MangerSection
 
         public async Task<MangerViewModel> GetById(string id)
         {
-            var query = await db.Mangers.FirstOrDefaultAsync(x => x.Id == id);
-            return Mapper.Map<MangerViewModel>(query);
+            var manager = await db.Mangers.FirstOrDefaultAsync(x => x.Id == id);
+            return Mapper.Map<MangerViewModel>(manager);
         }
 
         public async Task<SearchResponseViewModel> Search(MangerSearchModel model, string mangerId)
         {
             try
             {
-                var qurey = db.Mangers.Where(s => (string.IsNullOrEmpty(model.Name) || s.Name.Contains(model.Name)) && (string.IsNullOrEmpty(model.Email) || (!string.IsNullOrEmpty(s.Email) && s.Email.Contains(model.Email))) && (model.IsDeleted == null || s.IsDeleted == Convert.ToBoolean(model.IsDeleted)) && (model.GenderId == null || s.GenderId == model.GenderId) && (string.IsNullOrEmpty(model.PhoneNumber) || (!string.IsNullOrEmpty(s.PhoneNumber) && s.PhoneNumber.Contains(model.PhoneNumber)))).OrderByDescending(s => s.PhoneNumber);
+                var query = db.Mangers.Where(s => (string.IsNullOrEmpty(model.Name) || s.Name.Contains(model.Name)) && (string.IsNullOrEmpty(model.Email) || (!string.IsNullOrEmpty(s.Email) && s.Email.Contains(model.Email))) && (model.IsDeleted == null || s.IsDeleted == Convert.ToBoolean(model.IsDeleted)) && (model.GenderId == null || s.GenderId == model.GenderId) && (string.IsNullOrEmpty(model.PhoneNumber) || (!string.IsNullOrEmpty(s.PhoneNumber) && s.PhoneNumber.Contains(model.PhoneNumber)))).OrderByDescending(s => s.PhoneNumber);
 
                 var search = new SearchResponseViewModel();
-                search.Total = await qurey.CountAsync();
-                var query = await qurey.Skip(model.Skip).Take(model.Take).ToListAsync();
-                search.Data = Mapper.Map<List<MangerViewModel>>(query);
+                search.Total = await query.CountAsync();
+                var managers = await query.Skip(model.Skip).Take(model.Take).ToListAsync();
+                search.Data = Mapper.Map<List<MangerViewModel>>(managers);
 
                 return search;
             }

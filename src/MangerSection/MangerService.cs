@@ -94,12 +94,12 @@ namespace MangerService.MangerSection
         {
             try
             {
-                var query = await db.Mangers.FirstOrDefaultAsync(s => s.Id == model.Id);
-                if (query == null)
+                var manager = await db.Mangers.FirstOrDefaultAsync(s => s.Id == model.Id);
+                if (manager == null)
                 {
                     return false;
                 }
-                query.PasswordHash = IdentityHelper.HashPassword(model.NewPassword);
+                manager.PasswordHash = IdentityHelper.HashPassword(model.NewPassword);
                 await db.SaveChangesAsync();
                 return true;
             }

@@ -17,7 +17,7 @@ namespace MangerService.TuningSection
         /// Edits a module but refuses a parent that is the module itself or lies under it, which
         /// would close a cycle in the tree.
         /// </summary>
-        public override async Task<MangerModel.TuningSection.ModuleViewModel?> Edit(MangerModel.TuningSection.ModuleViewModel model, string clinicUserId)
+        public override async Task<MangerModel.TuningSection.ModuleViewModel?> Edit(MangerModel.TuningSection.ModuleViewModel model, string mangerId)
         {
             try
             {
@@ -35,11 +35,11 @@ namespace MangerService.TuningSection
                     }
                 }
                 // The shared Edit loads the row again and copies the fields.
-                return await base.Edit(model, clinicUserId);
+                return await base.Edit(model, mangerId);
             }
             catch (Exception ex)
             {
-                await LogError(ex, this.GetType().Name + "/Edit", clinicUserId, model);
+                await LogError(ex, this.GetType().Name + "/Edit", mangerId, model);
                 return null;
 
             }
@@ -50,15 +50,15 @@ namespace MangerService.TuningSection
         /// </summary>
         private async Task<List<int>> GetAllChildren(int id)
         {
-            List<int> childerns = [];
+            List<int> children = [];
             var find = await db.Modules.Include(s => s.Children).FirstOrDefaultAsync(dc => dc.ModuleId == id) ?? throw new Exception("object not found");
-            childerns.AddRange(find.Children.Select(s => s.ModuleId).ToList());
+            children.AddRange(find.Children.Select(s => s.ModuleId).ToList());
             // Iterates a snapshot because the loop appends to the list it reads from.
-            foreach (var item in childerns.ToList())
+            foreach (var item in children.ToList())
             {
-                childerns.AddRange(await GetAllChildren(item));
+                children.AddRange(await GetAllChildren(item));
             }
-            return childerns;
+            return children;
         }
     }
 }

@@ -37,16 +37,16 @@ namespace MangerService.TuningSection
         {
             try
             {
-                var model = new List<State>();
+                var items = new List<State>();
                 foreach (var item in list)
                 {
                     State data = Mapper.Map<State>(item);
                     // Each item gets the same creator and the current time as its creation stamp.
                     data.CreatedDate = DateTime.UtcNow;
                     data.CreatedId = mangerId;
-                    model.Add(data);
+                    items.Add(data);
                 }
-                await db.States.AddRangeAsync(model);
+                await db.States.AddRangeAsync(items);
                 await db.SaveChangesAsync();
                 return true;
             }

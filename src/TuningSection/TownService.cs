@@ -37,12 +37,12 @@ namespace MangerService.TuningSection
             try
             {
                 var items = new List<Town>();
-                foreach (var li in list)
+                foreach (var item in list)
                 {
-                    var model = Mapper.Map<Town>(li);
-                    model.CreatedDate = DateTime.UtcNow;
-                    model.CreatedId = mangerId;
-                    items.Add(model);
+                    var town = Mapper.Map<Town>(item);
+                    town.CreatedDate = DateTime.UtcNow;
+                    town.CreatedId = mangerId;
+                    items.Add(town);
                 }
 
                 await db.Towns.AddRangeAsync(items);

@@ -37,12 +37,12 @@ namespace MangerService.TuningSection
             try
             {
                 var items = new List<Township>();
-                foreach (var li in list)
+                foreach (var item in list)
                 {
-                    var model = Mapper.Map<Township>(li);
-                    model.CreatedDate = DateTime.UtcNow;
-                    model.CreatedId = mangerId;
-                    items.Add(model);
+                    var township = Mapper.Map<Township>(item);
+                    township.CreatedDate = DateTime.UtcNow;
+                    township.CreatedId = mangerId;
+                    items.Add(township);
                 }
 
                 await db.Townships.AddRangeAsync(items);
