@@ -59,8 +59,7 @@ namespace MangerService
             var left = System.Linq.Expressions.Expression.Property(parameter, name);
             var right = System.Linq.Expressions.Expression.Constant(value);
             var resultExp = System.Linq.Expressions.Expression.Equal(left, right);
-            var expression = System.Linq.Expressions.Expression.Lambda<Func<T1, bool>>(resultExp, parameter);
-            return expression;
+            return System.Linq.Expressions.Expression.Lambda<Func<T1, bool>>(resultExp, parameter);
         }
         /// <summary>
         /// condition on the primary key
@@ -95,8 +94,7 @@ namespace MangerService
         }
         private static object? GetPropertyValue(T2 model, string name)
         {
-            var x = model.GetType()?.GetProperty(name)?.GetValue(model, null);
-            return x;
+            return model.GetType()?.GetProperty(name)?.GetValue(model, null);
         }
         private async Task<T1?> GetById(int id)
         {
@@ -201,9 +199,7 @@ namespace MangerService
         public async Task<T1?> FoundValidation(T2 model)
         {
             var id = GetPKValue(model);
-            var search = await GetById(id);
-            if (search == null) return null!;
-            return search;
+            return await GetById(id);
         }
     }
 }

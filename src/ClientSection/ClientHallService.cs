@@ -18,7 +18,7 @@ namespace MangerService.ClientSection
 		{
 			// Only halls that are not soft-deleted are returned. An unknown floor id yields an
 			// empty list, not null.
-			var result = await db.ClientHalls.Where(s => s.ClientFloorId == floorId && !s.IsDeleted).Select(s => new
+			return await db.ClientHalls.Where(s => s.ClientFloorId == floorId && !s.IsDeleted).Select(s => new
 			{
 				ClientHallId = s.ClientHallId,
 				ClientFloorId = s.ClientFloorId,
@@ -26,7 +26,6 @@ namespace MangerService.ClientSection
 				Name = s.Name,
 				Code = s.Code,
 			}).ToListAsync();
-			return result;
 		}
 
         public override async Task<object> GetByClientId(int id)
@@ -34,7 +33,7 @@ namespace MangerService.ClientSection
             // Deleted halls are kept here, with IsDeleted and DeletedDate, so the listing can show
             // them. The projection decides which columns are read, so the Include calls add
             // nothing to the query.
-            var result = await db.ClientHalls.Include(s=>s.ClientFloor).Include(s=>s.ClientBranch).Where(x=>x.ClientId==id).Select(s => new
+            return await db.ClientHalls.Include(s=>s.ClientFloor).Include(s=>s.ClientBranch).Where(x=>x.ClientId==id).Select(s => new
             {
                 ClientHallId = s.ClientHallId,
                 Name = s.Name,
@@ -47,7 +46,6 @@ namespace MangerService.ClientSection
                 DeletedDate = s.DeletedDate,
                 IsDeleted = s.IsDeleted,
             }).ToListAsync();
-            return result;
         }
     }
 }

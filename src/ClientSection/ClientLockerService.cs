@@ -26,7 +26,7 @@ namespace MangerService.ClientSection
         {
             // Deleted lockers are listed as well, carrying IsDeleted and DeletedDate. A locker
             // with no branch or bank gets an empty string for that name instead of null.
-            var result = await db.ClientLockers.Include(s => s.ClientBranch).Include(s => s.ClientBank).Where(x => x.ClientId == id).Select(s => new
+            return await db.ClientLockers.Include(s => s.ClientBranch).Include(s => s.ClientBank).Where(x => x.ClientId == id).Select(s => new
             {
                 ClientLockerId = s.ClientLockerId,
                 Name = s.Name,
@@ -39,7 +39,6 @@ namespace MangerService.ClientSection
                 ClientBranch = s.ClientBranch != null ? s.ClientBranch.Name : string.Empty,
                 ClientBank = s.ClientBank != null ? s.ClientBank.Name : string.Empty
             }).ToListAsync();
-            return result;
         }
     }
 }

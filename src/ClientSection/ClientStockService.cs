@@ -28,11 +28,9 @@ namespace MangerService.ClientSection
         {
             // The filter keeps soft-deleted rows as well; IsDeleted and DeletedDate are sent so
             // the caller can tell them apart.
-            var items = await db.ClientStocks.Include(s => s.ClientBranch).
+            return await db.ClientStocks.Include(s => s.ClientBranch).
                 Where(x => x.ClientId == id).Select(s => new { s.ClientStockId, s.Name, s.ClientBranchId, s.CountryId, s.StateId, s.TownId, s.TownshipId, s.Address, s.Code, s.ClientId, s.DeletedDate, s.IsDeleted,
                     ClientBranch = s.ClientBranch == null ? string.Empty : s.ClientBranch.Name }).ToListAsync();
-
-            return items;
         }
     }
 }

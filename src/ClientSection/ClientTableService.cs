@@ -23,14 +23,12 @@ namespace MangerService.ClientSection
         public async override Task<object> GetByClientId(int id)
         {
             // Includes are not needed for the projection, which reads the names directly in SQL.
-            var items = await db.ClientTables.Include(s => s.ClientFloor).Include(s=>s.ClientBranch).Include(s=>s.ClientHall).
+            return await db.ClientTables.Include(s => s.ClientFloor).Include(s=>s.ClientBranch).Include(s=>s.ClientHall).
                 Where(x => x.ClientId == id).Select(s => new {
                     s.ClientHallId, s.Name, s.ClientBranchId, ClientBranch = s.ClientBranch.Name, ClientFloor = s.ClientFloor.Name,
                     ClientHall = s.ClientHall.Name, s.Order, s.Code, s.ClientId, s.DeletedDate, s.IsDeleted, s.ClientTableId,
                     s.BasicNumberOfChairs, s.Active, s.IsAvailable, s.ClientFloorId
                 }).ToListAsync();
-
-            return items;
         }
     }
 }

@@ -28,7 +28,7 @@ namespace MangerService.ClientUserSection
         /// </summary>
         public async Task<object> GetClientUserModule(int clientId, string clientUserId)
         {
-            var list = await db.ClientModules.Where(cm => cm.ClientId == clientId)
+            return await db.ClientModules.Where(cm => cm.ClientId == clientId)
                 .Select(cm => new
                 {
                     cm.ModuleId,
@@ -41,8 +41,6 @@ namespace MangerService.ClientUserSection
                     Parent = "parent",
                     Row_selected = db.ClientUserClientModules.Any(um => um.ClientModuleId == cm.ClientModuleId && um.ClientUserId == clientUserId),
                 }).ToListAsync();
-
-            return list;
         }
 
         public async Task<int> Save(ClientUserModuleViewModel model, string managerId)

@@ -165,7 +165,7 @@ namespace MangerService.ClientUserSection
                     await transaction.RollbackAsync();
                     // The log key is the class name plus the method name, for example
                     // "ClientUserService/Insert", so entries can be traced to the operation.
-                    await LogError(ex, GetType().Name + "/" + "Insert", managerId, WithoutPassword(model));
+                    await LogError(ex, GetType().Name + "/Insert", managerId, WithoutPassword(model));
                     return null;
                 }
             }
@@ -274,7 +274,7 @@ namespace MangerService.ClientUserSection
                 {
                     // در صورت خطا، تراکنش را rollback می‌کنیم
                     await transaction.RollbackAsync();
-                    await LogError(ex, GetType().Name + "/" + "Edit", managerId, WithoutPassword(model));
+                    await LogError(ex, GetType().Name + "/Edit", managerId, WithoutPassword(model));
                     return null;
                 }
             }
@@ -409,7 +409,7 @@ namespace MangerService.ClientUserSection
             {
                 // As in ChangePassword, only the user id is logged, so the password does not reach
                 // the log.
-                await LogError(ex, GetType().Name + "/" + "UpdatePassword", managerId, model.UserId);
+                await LogError(ex, GetType().Name + "/UpdatePassword", managerId, model.UserId);
                 return false;
             }
         }
@@ -443,7 +443,7 @@ namespace MangerService.ClientUserSection
             }
             catch (Exception ex)
             {
-                await LogError(ex, GetType().Name + "/" + "DeactiveClientUser", managerId, id);
+                await LogError(ex, GetType().Name + "/DeactiveClientUser", managerId, id);
                 return false;
             }
         }
@@ -477,7 +477,7 @@ namespace MangerService.ClientUserSection
             {
                 // Only the user id is logged, not the model, so the password does not reach the
                 // log.
-                await LogError(ex, GetType().Name + "/" + "ChangePassword", managerId, model.ClientUserId);
+                await LogError(ex, GetType().Name + "/ChangePassword", managerId, model.ClientUserId);
                 return false;
             }
         }

@@ -150,7 +150,7 @@ namespace MangerService.MangerSection
             }
             catch (Exception ex)
             {
-                await LogError(ex, GetType().Name + "/" + "Search", mangerId, model);
+                await LogError(ex, GetType().Name + "/Search", mangerId, model);
                 return null;
             }
         }

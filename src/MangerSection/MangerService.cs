@@ -105,7 +105,7 @@ namespace MangerService.MangerSection
             }
             catch (Exception ex)
             {
-                await LogError(ex, GetType().Name + "/" + "ChangePassword", id, model.Id);
+                await LogError(ex, GetType().Name + "/ChangePassword", id, model.Id);
                 return false;
             }
         }

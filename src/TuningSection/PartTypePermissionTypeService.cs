@@ -22,11 +22,10 @@ namespace MangerService.TuningSection
             try
             {
                 var data = new List<MangerModel.TuningSection.PartTypePermissionTypePageModel>();
-                // Two queries run per enum value, so the round trips grow with the enum size.
-                var partTypes = Enum.GetValues(typeof(PartTypeEnum)).Cast<PartTypeEnum>();
+                // One query runs per enum value, so the round trips grow with the enum size.
+                var partTypes = Enum.GetValues<PartTypeEnum>();
                 foreach (var item in partTypes)
                 {
-                    var allPermissions = await db.PartTypePermissionTypes.AsNoTracking().Where(x => x.PartTypeId == item).ToListAsync();
                     data.Add(new()
                     {
                         PartTypeId = item,
@@ -44,7 +43,7 @@ namespace MangerService.TuningSection
 
         public async Task<List<MangerModel.TuningSection.PartTypePermissionTypeViewModel>> GetAll()
         {
-            var myData = await db.PartTypePermissionTypes.AsNoTracking().ToListAsync() ?? null!;
+            var myData = await db.PartTypePermissionTypes.AsNoTracking().ToListAsync();
             return Mapper.Map<List<MangerModel.TuningSection.PartTypePermissionTypeViewModel>>(myData);
         }
 

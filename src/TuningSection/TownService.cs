@@ -22,9 +22,8 @@ namespace MangerService.TuningSection
 
         public async Task<List<TownViewModel>> GetAllByStateId(int stateId)
         {
-            var query = db.Towns.Where(s => s.StateId == stateId);
-            var query2 = await query.ToListAsync();
-            return Mapper.Map<List<TownViewModel>>(query2);
+            var towns = await db.Towns.Where(s => s.StateId == stateId).ToListAsync();
+            return Mapper.Map<List<TownViewModel>>(towns);
         }
 
         public override Task<List<TownViewModel>> GetAll()

@@ -22,9 +22,8 @@ namespace MangerService.TuningSection
 
         public async Task<List<TownshipViewModel>> GetAllByTownId(int townId)
         {
-            var query = db.Townships.Where(s => s.TownId == townId);
-            var query2 = await query.ToListAsync();
-            return Mapper.Map<List<TownshipViewModel>>(query2);
+            var townships = await db.Townships.Where(s => s.TownId == townId).ToListAsync();
+            return Mapper.Map<List<TownshipViewModel>>(townships);
         }
 
         public override Task<List<TownshipViewModel>> GetAll()
